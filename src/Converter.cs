@@ -7,7 +7,7 @@ namespace NorteNor
     /// <summary>
     /// 类型转换辅助类
     /// </summary>
-    public class Converter
+    public static class Converter
     {
         /// <summary>
         /// 得到某天对应的星期
@@ -132,7 +132,7 @@ namespace NorteNor
         /// </summary>
         /// <param name="obj">对象</param>
         /// <returns>int</returns>
-        public static int to_int(object obj)
+        public static int to_int(this object obj)
         {
             // Goes through Int16, so values outside -32768..32767 or text that is not a number
             // give -1, the same result as a real -1.
@@ -144,7 +144,7 @@ namespace NorteNor
         /// </summary>
         /// <param name="obj">对象</param>
         /// <returns>int</returns>
-        public static int to_int_0(object obj)
+        public static int to_int_0(this object obj)
         {
             // Same Int16 range as to_int, but failure gives 0, which cannot be told apart from a
             // real 0.

@@ -23,9 +23,6 @@ using Newtonsoft.Json.Serialization;
 
 using NorteNor.Encode;
 using NorteNor.Common;
-using NorteNor.DB;
-using NorteNor.Logs;
-using NorteNor.Task;
 
 namespace NorteNor.Cmd
 {

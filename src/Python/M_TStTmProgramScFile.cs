@@ -1,4 +1,3 @@
-using LoonFrameworkForCSharp;
 using System.Security.Cryptography;
 
 

@@ -1,8 +1,6 @@
 using System;
-using LoonFrameworkForCSharp;
 using System.Security.Cryptography;
 
-using LoonFrameworkForCSharp;
 using NorteNor.Python;
 
 namespace NorteNor.Python

@@ -1,9 +1,7 @@
 using System;
-using LoonFrameworkForCSharp;
 using System.Security.Cryptography;
 using System.Collections.Generic;
 
-using LoonFrameworkForCSharp;
 using NorteNor.Python;
 
 namespace NorteNor.Python

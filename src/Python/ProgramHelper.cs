@@ -1,5 +1,4 @@
 using NorteNor.Common;
-using NorteNor.Models;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -190,7 +189,7 @@ namespace NorteNor.Python
         {
             try
             {
-                if (!File.Exists(filefullname)) throw new Exception("不存在文件：" + filefullname);
+                if (!System.IO.File.Exists(filefullname)) throw new Exception("不存在文件：" + filefullname);
                 var filedata = System.IO.File.ReadAllText(filefullname);
                 return filedata;
             }
@@ -313,7 +312,7 @@ namespace NorteNor.Python
             for (int idx = 0; idx < stqu.quanlst.Count(); idx++)
             {
                 var quno = stqu.quanlst[idx].quno;
-                M_TStTmStAnSub anitem = stqu.quanlst[idx].quanlst.Count() > 0 ? stqu.quanlst[idx].quanlst[0] : new Models.M_TStTmStAnSub();
+                M_TStTmStAnSub anitem = stqu.quanlst[idx].quanlst.Count() > 0 ? stqu.quanlst[idx].quanlst[0] : new M_TStTmStAnSub();
                 var pat1 = getRegPattenEmptyKey(quno, "_");
                 emptycode = Regex.Replace(emptycode, pat1, anitem.anitem);
             }
@@ -356,7 +355,7 @@ namespace NorteNor.Python
         /// <returns></returns>
         public PmShiti InitTmShitiStandard(M_TStTmStQuAn stqu, float stfs, bool bzxcode)
         {
-            PmShiti pmShiti = new Models.PmShiti();
+            PmShiti pmShiti = new PmShiti();
             //第1步：总分赋值
             pmShiti.stfs = stfs;
             //第2步：每个知识题目分数初始化化 
@@ -365,7 +364,7 @@ namespace NorteNor.Python
             for (int idx = 0; idx < stqu.quanlst.Count(); idx++)
             {
 
-                var anitem = stqu.quanlst[idx].quanlst.Count() > 0 ? stqu.quanlst[idx].quanlst[0] : new Models.M_TStTmStAnSub();
+                var anitem = stqu.quanlst[idx].quanlst.Count() > 0 ? stqu.quanlst[idx].quanlst[0] : new M_TStTmStAnSub();
                 var qu = new PmShitiQu
                 {
                     Quno = stqu.quanlst[idx].quno,
@@ -1296,7 +1295,7 @@ namespace NorteNor.Python
         {
             try
             {
-                PmShiti pmti = new Models.PmShiti();
+                PmShiti pmti = new PmShiti();
                 pmti.fsdata = ReadFile(fsfile);
                 pmti.stddata = ReadFile(stdfile);
                 pmti.emptydata = ReadFile(emptyfile);
@@ -1326,7 +1325,7 @@ namespace NorteNor.Python
         {
             try
             {
-                PmShiti pmti = new Models.PmShiti();
+                PmShiti pmti = new PmShiti();
                 pmti.fsdata = fsdata;
                 pmti.stddata = stddata;
                 pmti.emptydata = emptydata;

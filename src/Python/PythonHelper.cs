@@ -1,6 +1,4 @@
-using NorteNor.Check;
 using NorteNor.Encode;
-using NorteNor.CaldeliaModel.Src;
 
 namespace NorteNor.Python
 {

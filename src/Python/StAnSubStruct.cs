@@ -4,8 +4,6 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Converter = NorteNor.Converter;
 using jeJ4i7ON243ech1asS9d = FuokOEiJqcO6HPSs76vw.jeJ4i7ON243ech1asS9d;
-using EvalData = NorteNor.EvalData;
-using CaldeliaHelper = NorteNor.CaldeliaHelper;
 
 namespace NorteNor.Python
 {

@@ -9,7 +9,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Xml.XPath;
 
-using NorteNor.AS3Dic;
 
 using NorteNor.Python;
 
