@@ -61,7 +61,7 @@ namespace NorteNor
                 // assemblies are not unloaded.
                 cp.GenerateInMemory = true;
                 cp.ReferencedAssemblies.Add("System.dll");
-                cp.ReferencedAssemblies.Add("System.XML.dll");
+                cp.ReferencedAssemblies.Add("System.Xml.dll");
                 cp.ReferencedAssemblies.Add("System.Data.dll");
                 cp.ReferencedAssemblies.Add("System.Web.Services.dll");
 

@@ -38,12 +38,10 @@ namespace NorteNor.File
                 return jindu;
             }
             set {
-                // The event is raised before the field is updated, so handlers that read jindu see
-                // the old value; the event args carry that old value too.
                 if(value != jindu) {
+                    jindu = value;
                     this.WhenJinduChange();
                 }
-                jindu = value;
             }
         }
         #endregion
