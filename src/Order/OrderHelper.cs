@@ -84,7 +84,7 @@ namespace NorteNor.Order
         public void Init(string url, IDictionary<string, string> dict, Action<string> callback, Action<string> logcallback)
         {
             IDictionary<string, string> param = dict ?? new Dictionary<string, string>();
-            param.Add("nowtime", string.Format("", DateTime.Now));
+            param.Add("nowtime", string.Format("{0:yyyy-MM-dd HH:mm:ss}", DateTime.Now));
             string json = SerializersHelper.Object2String(param, false);
             string md5 = Md5.MD5Encrypt32(json);
 

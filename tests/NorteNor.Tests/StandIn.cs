@@ -9,8 +9,8 @@ using System.Net.Sockets;
 namespace NorteNor.Tests
 {
     /// <summary>
-    /// Starts a stand-in from stubs/ with its own start script and stops what it started by the
-    /// process ids that the script prints first ("pids: ...").
+    /// Starts a stand-in from stubs/ and stops what it started: the process ids that a start
+    /// script prints first ("pids: ..."), else the program itself.
     /// </summary>
     public class StandIn : IDisposable
     {
@@ -19,9 +19,9 @@ namespace NorteNor.Tests
         readonly Process run;
         readonly List<int> pids;
 
-        public StandIn(string script, string args, IDictionary<string, string> env)
+        public StandIn(string program, string file, string args, IDictionary<string, string> env)
         {
-            var psi = new ProcessStartInfo("bash", "\"" + Path.Combine(Root, script) + "\" " + args)
+            var psi = new ProcessStartInfo(program, "\"" + file + "\" " + args)
             {
                 UseShellExecute = false,
                 RedirectStandardOutput = true,
@@ -30,9 +30,9 @@ namespace NorteNor.Tests
             psi.EnvironmentVariables["NORTENOR_LIB"] = AppDomain.CurrentDomain.BaseDirectory;
             foreach (var kv in env) psi.EnvironmentVariables[kv.Key] = kv.Value;
             this.run = Process.Start(psi);
-            string line = this.run.StandardOutput.ReadLine() ?? "";
-            if (!line.StartsWith("pids: ")) throw new Exception(script + " did not start: " + line);
-            this.pids = line.Substring(6).Split(' ').Select(int.Parse).ToList();
+            string line = this.run.StandardOutput.ReadLine();
+            if (line == null) throw new Exception(file + " did not start");
+            this.pids = line.StartsWith("pids: ") ? line.Substring(6).Split(' ').Select(int.Parse).ToList() : new List<int>();
         }
 
         public StreamWriter Input { get { return this.run.StandardInput; } }
@@ -62,8 +62,8 @@ namespace NorteNor.Tests
         public void Dispose()
         {
             // TERM, so that nginx's master stops its workers too.
-            Process.Start("kill", string.Join(" ", this.pids)).WaitForExit();
-            if (!this.run.WaitForExit(10000)) this.run.Kill();
+            if (this.pids.Count > 0) Process.Start("kill", string.Join(" ", this.pids)).WaitForExit();
+            if (!this.run.WaitForExit(this.pids.Count > 0 ? 10000 : 0)) this.run.Kill();
         }
 
         static string FindRoot()

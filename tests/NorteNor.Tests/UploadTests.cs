@@ -23,7 +23,7 @@ namespace NorteNor.Tests
         public UploadService()
         {
             Directory.CreateDirectory(this.Dir);
-            this.standin = new StandIn("stubs/UploadService/run", this.Port + " " + this.OuterPort,
+            this.standin = new StandIn("bash", Path.Combine(StandIn.Root, "stubs/UploadService/run"), this.Port + " " + this.OuterPort,
                 new Dictionary<string, string> { { "UPLOAD_DIR", this.Dir } });
             this.Wsdl = StandIn.WaitFor(this.Url + "?WSDL");
         }
