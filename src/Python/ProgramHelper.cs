@@ -463,8 +463,8 @@ namespace NorteNor.Python
                     var matchvalued = matchitem.Value.ToString();
                     if (matchvalued.Contains("<"))
                         matchvalued = matchvalued.Replace("<", "(").Replace(">", ")");
-                    var studanLst = Regex.Split(line, matchvalued, RegexOptions.IgnoreCase);
-                    var qunostr = matchvalued.Replace("__", "").Replace("(", "").Replace(")", "");
+                    var studanLst = Regex.Split(line, Regex.Escape(matchvalued), RegexOptions.IgnoreCase);
+                    var qunostr = matchvalued.Substring(matchvalued.LastIndexOf('(') + 1).Replace("__", "").Replace("(", "").Replace(")", "");
                     var qu1 = Convert.ToInt16(qunostr);
                     if (qu1 > 0)
                     {
@@ -535,7 +535,7 @@ namespace NorteNor.Python
                     {
                         var emptyline = GetCodeStr(qu.EmptyLine);
 
-                        var splitarr = Regex.Split(emptyline, matchitem.Value.Replace("__", "~~~~~~~~").Replace("_", "\\b"), RegexOptions.IgnoreCase);
+                        var splitarr = Regex.Split(emptyline, Regex.Escape(matchitem.Value), RegexOptions.IgnoreCase);
                         var studline = GetCodeStr(qu.StudLine);
                         int idx = 0;
                         foreach (var item in splitarr)
@@ -569,11 +569,9 @@ namespace NorteNor.Python
         {
             stdan = stdan.TrimEnd(' ');
             studan = studan.TrimEnd(' ');
-            var pat1 = @"[^\d]*?";
 
-            var s1 = stdan.Replace("'", @"\'")
-                .Replace("\"", @"\\")
-                .Replace("\\", @"\\")
+            var s1 = stdan.Replace("\\", @"\\")
+                .Replace("'", @"\'")
 
                 .Replace("+", @"\+")
                 .Replace("[", @"\[")
@@ -588,17 +586,16 @@ namespace NorteNor.Python
                 .Replace("(", @"\(")
                 .Replace(")", @"\)")
                 .Replace("?", @"\?");
-            var s2 = Regex.Replace(s1, pat1, "☆");
 
             if (!bright)
             {
-                Regex re = new Regex(@"[^☆]*?" + s2);
+                Regex re = new Regex(@"[^☆]*?" + s1);
                 var a2 = re.Replace(studan, "", 1);
                 return a2;
             }
             else
             {
-                Regex re = new Regex(s2 + @"[^☆]*?");
+                Regex re = new Regex(s1 + @"[^☆]*?");
                 var a2 = re.Replace(studan, "", 1);
                 return a2;
             }
@@ -1173,7 +1170,7 @@ namespace NorteNor.Python
                             break;
                         case 2:
                             //填空内容
-                            qu.EmptyLine = studarr[0].TrimEnd().TrimEnd(';');
+                            qu.EmptyLine = line;
                             qu.Quno = Convert.ToInt16(matchvalued.Replace("__", ""));
                             if (qu.Quno > 0)
                             {
