@@ -31,10 +31,9 @@ namespace NorteNor
             DateTime firstday = new DateTime(dt.Year, 1, 1);
 
             // Counts weeks as starting on Sunday, with the week holding 1 January as week 1.
-            // Example: 1 January on a Friday (5) and dt = 3 January, a Sunday (0), day 3: (3 - 5 -
-            // 0) / 7 + 2 = 2, so the new Sunday opens week 2. Integer division truncates toward
-            // zero, so small negative numerators still give 2.
-            int weekday = (daysOfYear - ((int)firstday.DayOfWeek) - ((int)dt.DayOfWeek)) / 7 + 2;
+            // Example: 1 January on a Friday (5) and dt = 10 January, a Sunday (0), day 10: (10 + 5 -
+            // 0 - 1) / 7 + 1 = 3.
+            int weekday = (daysOfYear + ((int)firstday.DayOfWeek) - ((int)dt.DayOfWeek) - 1) / 7 + 1;
 
             return weekday;
         }
@@ -86,9 +85,9 @@ namespace NorteNor
                 // Adds the weeks left in the start year, counting the start week, to the current
                 // week of the new year.
                 int sch = oldyearEndWCount - swk + 1 + nowwk;
-                // The week holding 1 January is already counted as the last week of the old year,
-                // so it comes off once. nowwk is at least 1 for any date, so this always runs.
-                if (nowwk != 0) sch--;
+                // Unless 1 January is a Sunday, the week holding it is already counted as the last
+                // week of the old year, so it comes off once.
+                if (fristdayofweek != 0) sch--;
                 
                 return sch;
             }
