@@ -1,0 +1,4 @@
+width = 4
+height = __1__
+area = __2__
+print("area:", __3__)
