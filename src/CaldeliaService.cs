@@ -42,6 +42,8 @@ namespace NorteNor
                 // call pays the network fetch and compile cost.
                 Stream stream = wc.OpenRead(url + "?WSDL");
                 System.Web.Services.Description.ServiceDescription sd = System.Web.Services.Description.ServiceDescription.Read(stream);
+                stream.Close();
+                wc.Dispose();
                 // Only the first service in the WSDL is used; its name must match the generated
                 // proxy class name.
                 string classname = sd.Services[0].Name;

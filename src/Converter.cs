@@ -133,9 +133,8 @@ namespace NorteNor
         /// <returns>int</returns>
         public static int to_int(this object obj)
         {
-            // Goes through Int16, so values outside -32768..32767 or text that is not a number
-            // give -1, the same result as a real -1.
-            try { return Convert.ToInt16(obj); }
+            // Text that is not a number gives -1, the same result as a real -1.
+            try { return Convert.ToInt32(obj); }
             catch { return -1; }
         }
         /// <summary>
@@ -145,9 +144,8 @@ namespace NorteNor
         /// <returns>int</returns>
         public static int to_int_0(this object obj)
         {
-            // Same Int16 range as to_int, but failure gives 0, which cannot be told apart from a
-            // real 0.
-            try { return Convert.ToInt16(obj); }
+            // Failure gives 0, which cannot be told apart from a real 0.
+            try { return Convert.ToInt32(obj); }
             catch { return 0; }
         }
         /// <summary>
@@ -157,7 +155,7 @@ namespace NorteNor
         /// <returns>int</returns>
         public static int to_int_1(object obj)
         {
-            try { return Convert.ToInt16(obj); }
+            try { return Convert.ToInt32(obj); }
             catch { return -1; }
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 using System.Web.Services.Description;
 using System.Xml.Serialization;
 
@@ -37,9 +38,11 @@ namespace NorteNor
             if (string.IsNullOrEmpty(portNumSource) || string.IsNullOrEmpty(portNumDest)) return;
 
             //元数据中，源端口号=---》目标端口号。
-            string sp = string.IsNullOrEmpty(portNumSource) ? "" : ":" + portNumSource;
+            // ":port" not followed by another digit, so a longer port that begins with the same
+            // digits stays as it is.
+            string sp = string.IsNullOrEmpty(portNumSource) ? "" : ":" + portNumSource + "(?![0-9])";
             // With the check above, both ports are always present, so sp and dp are never empty
-            // here; an empty sp would make Replace throw.
+            // here.
             string dp = string.IsNullOrEmpty(portNumDest) ? "" : ":" + portNumDest;
 
             ServiceDescription sd = ReflectionContext.ServiceDescription;
@@ -52,17 +55,14 @@ namespace NorteNor
                         SoapAddressBinding sab = sde as SoapAddressBinding;
                         if (sab != null)
                         {
-                            // Plain text replacement of ":port" anywhere in the URL, so the same
-                            // digits elsewhere, such as a longer port that begins with them, also
-                            // change.
-                            sab.Location = sab.Location.Replace(sp, dp);
+                            sab.Location = Regex.Replace(sab.Location, sp, dp);
                         }
                         else
                         {
                             HttpAddressBinding hab = sde as HttpAddressBinding;
                             if (hab != null)
                             {
-                                hab.Location = hab.Location.Replace(sp, dp);
+                                hab.Location = Regex.Replace(hab.Location, sp, dp);
                             }
                             else
                             {
@@ -71,7 +71,7 @@ namespace NorteNor
                                 Soap12AddressBinding sab6 = sde as Soap12AddressBinding;
                                 if (sab6 != null)
                                 {
-                                    sab6.Location = sab6.Location.Replace(sp, dp);
+                                    sab6.Location = Regex.Replace(sab6.Location, sp, dp);
                                 }
                             }
                         }

@@ -38,8 +38,9 @@ namespace NorteNor.Tests
         {
             Assert.Equal(12, Converter.to_int(" 12 "));
             Assert.Equal(-1, Converter.to_int("x"));
-            Assert.Equal(-1, Converter.to_int(40000));
+            Assert.Equal(40000, Converter.to_int(40000));
             Assert.Equal(0, Converter.to_int_0("x"));
+            Assert.Equal(40000, Converter.to_int_0("40000"));
             Assert.Equal(new DateTime(2024, 3, 5), Converter.to_dtime("2024-03-05"));
             Assert.Equal(new DateTime(1980, 1, 1), Converter.to_dtime("1999-05-01"));
             Assert.Equal(new DateTime(1980, 1, 1), Converter.to_dtime("no date"));
