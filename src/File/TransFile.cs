@@ -20,13 +20,13 @@ namespace NorteNor.File
         public string serversavename = "";
 
         /// <summary>
-        /// Builds the folder name from the parsed date without zero padding, so 2024-01-05 gives
-        /// "202415"; throws FormatException if datenow is empty or unparsable.
+        /// Builds the folder name from the parsed date with month and day zero-padded, so 2024-01-05
+        /// gives "20240105"; throws FormatException if datenow is empty or unparsable.
         /// </summary>
         public string DateNowDir {
             get {
                 DateTime dt=DateTime.Parse(datenow);
-                string fileDir = dt.Year.ToString() + dt.Month.ToString() + dt.Day.ToString() ;
+                string fileDir = dt.Year.ToString() + dt.Month.ToString("00") + dt.Day.ToString("00") ;
                 return fileDir;
             }
         }
@@ -314,15 +314,14 @@ namespace NorteNor.File
         byte[] ReadBlock(long position, long size)
         {
             try {
-                System.IO.FileStream fstream = new System.IO.FileInfo(this.localfullname).OpenRead();
-                fstream.Position = position;
-                byte[] buffer = new byte[size];
-                // The requested size must fit in an int, so transize and the final block have to
-                // stay below 2 GB.
-                fstream.Read(buffer, 0, Convert.ToInt32(size));
-                fstream.Close();
-                fstream.Dispose();
-                return buffer;
+                using (System.IO.FileStream fstream = new System.IO.FileInfo(this.localfullname).OpenRead()) {
+                    fstream.Position = position;
+                    byte[] buffer = new byte[size];
+                    // The requested size must fit in an int, so transize and the final block have to
+                    // stay below 2 GB.
+                    fstream.Read(buffer, 0, Convert.ToInt32(size));
+                    return buffer;
+                }
             } catch(Exception ex) {
                 throw ex;
             }
