@@ -83,8 +83,8 @@ namespace NorteNor.Order
 
         public void Init(string url, IDictionary<string, string> dict, Action<string> callback, Action<string> logcallback)
         {
-            IDictionary<string, string> param = dict ?? new Dictionary<string, string>();
-            param.Add("nowtime", string.Format("{0:yyyy-MM-dd HH:mm:ss}", DateTime.Now));
+            IDictionary<string, string> param = new Dictionary<string, string>(dict ?? new Dictionary<string, string>());
+            param["nowtime"] = string.Format("{0:yyyy-MM-dd HH:mm:ss}", DateTime.Now);
             string json = SerializersHelper.Object2String(param, false);
             string md5 = Md5.MD5Encrypt32(json);
 
@@ -99,6 +99,7 @@ namespace NorteNor.Order
             var dict2 = new Dictionary<string, string>();
             dict2.Add("pubkey", desEnc);
             dict2.Add("md5", md5);
+            if (this.connection != null) this.connection.Dispose();
             this.connection = new HubConnection(url ?? "", dict2);
             logcallback("" + this.connection.QueryString);
 
@@ -133,7 +134,7 @@ namespace NorteNor.Order
 
         public void Connect()
         {
-            this.connection.Start();
+            this.connection.Start().Wait();
         }
 
     }
