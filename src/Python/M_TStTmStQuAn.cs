@@ -92,8 +92,8 @@ namespace NorteNor.Python
 
 
         /// <summary>
-        /// Appends to quanlst without clearing it, so calling this twice duplicates entries. Empty
-        /// input still adds one sub-question reset by init_StAnStr.
+        /// Appends to quanlst without clearing it, so calling this twice duplicates entries. Entries
+        /// whose quno is 0 or less, such as empty input or text that failed to parse, are dropped.
         /// </summary>
         public void init_TmStQuAnStr(string qutxt)
         {
@@ -103,7 +103,8 @@ namespace NorteNor.Python
             {
                 M_TStTmStQunoAn qunoan = new M_TStTmStQunoAn();
                 qunoan.init_StAnStr(s);
-                quanlst.Add(qunoan);
+                if (qunoan.quno > 0)
+                    quanlst.Add(qunoan);
             }
         }
 
@@ -112,13 +113,13 @@ namespace NorteNor.Python
             string str = "";
 
             //习题中不要把学习内容写出去,防止学生偷看.
-            if (stype == "习题") str = "";
+            bool bhide = stype == "习题";
 
             string anstr = to_TmStQuAnStr();
 
             str = str + qid + NorteNor.Python.psp_splitchar.小问 + stype + NorteNor.Python.psp_splitchar.小问 +
                 stfs.ToString() + NorteNor.Python.psp_splitchar.小问 + studfs.ToString() + NorteNor.Python.psp_splitchar.小问
-                + anstr + NorteNor.Python.psp_splitchar.小问 + tip + NorteNor.Python.psp_splitchar.小问 + tipvideo
+                + anstr + NorteNor.Python.psp_splitchar.小问 + (bhide ? "" : tip) + NorteNor.Python.psp_splitchar.小问 + (bhide ? "" : tipvideo)
                 + NorteNor.Python.psp_splitchar.小问 + pingfengcode;
 
             // The whole record is encoded, so inner separators cannot clash with outer ones.

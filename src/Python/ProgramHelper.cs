@@ -801,7 +801,7 @@ namespace NorteNor.Python
             try
             {
 
-                var pattern = @"[\W]*?";
+                var pattern = @"[\W]+?";
                 var matchsq1 = getExpressionMatchs(quan, pattern);
                 var matchsa1 = getExpressionMatchs(studan, pattern);
                 var qulst = Matchs2LstFs_1(quan, pattern);
@@ -842,10 +842,7 @@ namespace NorteNor.Python
         /// <returns></returns>
         public string MatchPatternFs_1(string p)
         {
-            var p1 = p.Replace("\t", @"\t")
-                .Replace("=", @"\=")
-                .Replace("+", @"\+")
-                .Replace("(", @"\(");
+            var p1 = Regex.Escape(p);
 
             return p1;
         }
@@ -983,7 +980,7 @@ namespace NorteNor.Python
         //是否是等号表达式
         public MatchCollection HasEqualChar(string txt)
         {
-            var pattern = "\b=\b";
+            var pattern = @"\b=\b";
             try
             {
                 MatchCollection isHas = System.Text.RegularExpressions.Regex.Matches(txt, pattern);

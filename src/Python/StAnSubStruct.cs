@@ -592,10 +592,9 @@ namespace NorteNor.Python
             }
             else
             {
-                // This tests BOp of the instance the method is called on, not of stansub.
-                if (BOp) return;
+                if (stansub.BOp) return;
 
-                if (KhType == 1)
+                if (stansub.KhType == 1)
                 {
                     var khresult =
                         jeJ4i7ON243ech1asS9d.etiZndONNUO8l2hfD7RO.rn6ONJMKcJ7(-1165361975 ^ -1165361183)
@@ -714,11 +713,13 @@ namespace NorteNor.Python
 
         /// <summary>
         /// Groups are visited in the order they first appear in idxlst, which is sorted by level
-        /// when it comes from GetOpSx. Each operator's variants are built from the plain StAnSub
-        /// text of its neighbours.
+        /// when it comes from GetOpSx. Each operator's variants are built from the text of its
+        /// neighbours, or from the variants of the operators already merged beside them.
         /// </summary>
         public void MakeOpResult(StAnSubStruct stansub, List<StAnSubStructIdx> idxlst)
         {
+            var txtlst = stansub.StAnSubLst.Select(o => o.StAnSub).ToList();
+            var donelst = new List<int>();
             var groupbyyxleveldescidxlst =
                     idxlst.GroupBy(o => o.yxlevel)
                             .Select(g => new { idx = g.Key });
@@ -730,11 +731,26 @@ namespace NorteNor.Python
                 foreach (var yxleveloitem in curyxlevelitemlst)
                 {
                     var op = stansub.StAnSubLst[yxleveloitem.idx].Op;
-                    var left = yxleveloitem.idx > 0 ? stansub.StAnSubLst[yxleveloitem.idx - 1].StAnSub : "";
-                    var right = yxleveloitem.idx < stansub.StAnSubLst.Count - 1 ? stansub.StAnSubLst[yxleveloitem.idx + 1].StAnSub : "";
+                    var left = yxleveloitem.idx > 0 ? txtlst[yxleveloitem.idx - 1] : "";
+                    var right = yxleveloitem.idx < txtlst.Count - 1 ? txtlst[yxleveloitem.idx + 1] : "";
 
                     var calcresult = getResultLst(left, op, right);
                     stansub.StAnSubLst[yxleveloitem.idx].ListStAnLst = calcresult;
+
+                    // The merged variants now stand for every operand that this operator joins,
+                    // through the operators merged before it, so a later neighbour builds on them.
+                    donelst.Add(yxleveloitem.idx);
+                    var merged = string.Join(jeJ4i7ON243ech1asS9d.etiZndONNUO8l2hfD7RO.rn6ONJMKcJ7(-127486363 ^ -127486271), calcresult);
+                    for (int k = yxleveloitem.idx - 1; k >= 0; k -= 2)
+                    {
+                        txtlst[k] = merged;
+                        if (!donelst.Contains(k - 1)) break;
+                    }
+                    for (int k = yxleveloitem.idx + 1; k < txtlst.Count; k += 2)
+                    {
+                        txtlst[k] = merged;
+                        if (!donelst.Contains(k + 1)) break;
+                    }
 
                     Console.WriteLine(string.Join(jeJ4i7ON243ech1asS9d.etiZndONNUO8l2hfD7RO.rn6ONJMKcJ7(2141266493 << 6 ^ -397898654), calcresult));
                 }

@@ -493,15 +493,17 @@ namespace NorteNor.Python
                     string strright = stansub.StAnSub.Substring(khrightlst[khridx] + 1, stansub.StAnSub.Length - 1 - (khrightlst[khridx] + 1) + 1);
                     Console.WriteLine("CfNoEqualCharKh strright:" + strright);
                     string oprigth = getOpByLeft(strright);
+                    // A space-bounded operator is matched with the space before it.
+                    int opsp = bNeedEmptyOp(oprigth) ? 1 : 0;
                     // The remainder after the leading operator is what gets split again. When
                     // getOpByLeft finds nothing, the whole remainder is used.
-                    string strrigth = strright.Substring(oprigth.Length, strright.Length - oprigth.Length);
+                    string strrigth = strright.Substring(opsp + oprigth.Length, strright.Length - opsp - oprigth.Length);
                     Console.WriteLine("CfNoEqualCharKh oprigth:" + oprigth + " " + strrigth);
                     if (!string.IsNullOrWhiteSpace(oprigth))
                     {
                         StAnSubStruct operator1 = new StAnSubStruct();
-                        operator1.Start = khrightlst[khridx] + 1;
-                        operator1.End = khrightlst[khridx] + 1 + oprigth.Length - 1;
+                        operator1.Start = khrightlst[khridx] + 1 + opsp;
+                        operator1.End = khrightlst[khridx] + 1 + opsp + oprigth.Length - 1;
                         string operator1val = stansub.StAnSub.Substring(operator1.Start, operator1.End - operator1.Start + 1);
                         operator1.StAnSub = "";
                         operator1.Op = oprigth;
@@ -513,8 +515,8 @@ namespace NorteNor.Python
                     if (!string.IsNullOrWhiteSpace(strrigth))
                     {
                         StAnSubStruct rightStAnSubSub = new StAnSubStruct();
-                        rightStAnSubSub.Start = khrightlst[khridx] + 1 + oprigth.Length;
-                        rightStAnSubSub.End = khrightlst[khridx] + 1 + oprigth.Length + strrigth.Length - 1;
+                        rightStAnSubSub.Start = khrightlst[khridx] + 1 + opsp + oprigth.Length;
+                        rightStAnSubSub.End = khrightlst[khridx] + 1 + opsp + oprigth.Length + strrigth.Length - 1;
                         string rightval = stansub.StAnSub.Substring(rightStAnSubSub.Start, rightStAnSubSub.End - rightStAnSubSub.Start + 1);
                         rightStAnSubSub.StAnSub = strrigth;
                         rightStAnSubSub.Op = "";
@@ -539,10 +541,10 @@ namespace NorteNor.Python
                 Console.WriteLine("CfNoEqualCharKh strleft:" + strleft);
 
                 // Only an operator touching the '(' is taken off the left text. For
-                // whitespace-bound operators the space next to the bracket must be present, e.g.
-                // "2 × (" yields "×".
+                // whitespace-bound operators the space next to the bracket must be present and is
+                // taken off with the operator, e.g. "2 × (" yields "×" and leaves "2 ".
                 string oplef = getOpByRight(strleft);
-                string strleft1 = strleft.Substring(0, strleft.Length - oplef.Length);
+                string strleft1 = strleft.Substring(0, strleft.Length - oplef.Length - (bNeedEmptyOp(oplef) ? 1 : 0));
 
                 Console.WriteLine("CfNoEqualCharKh oplef:" + oplef + " " + strleft1);
 
@@ -600,13 +602,14 @@ namespace NorteNor.Python
                     string strright = stansub.StAnSub.Substring(khrightlst[khridx] + 1, stansub.StAnSub.Length - 1 - (khrightlst[khridx] + 1) + 1);
                     Console.WriteLine("CfNoEqualCharKh strright:" + strright);
                     string oprigth = getOpByLeft(strright);
-                    string strrigth = strright.Substring(oprigth.Length, strright.Length - oprigth.Length);
+                    int opsp = bNeedEmptyOp(oprigth) ? 1 : 0;
+                    string strrigth = strright.Substring(opsp + oprigth.Length, strright.Length - opsp - oprigth.Length);
                     Console.WriteLine("CfNoEqualCharKh oprigth:" + oprigth + " " + strrigth);
                     if (!string.IsNullOrWhiteSpace(oprigth))
                     {
                         StAnSubStruct operator1 = new StAnSubStruct();
-                        operator1.Start = khrightlst[khridx] + 1;
-                        operator1.End = khrightlst[khridx] + 1 + oprigth.Length - 1;
+                        operator1.Start = khrightlst[khridx] + 1 + opsp;
+                        operator1.End = khrightlst[khridx] + 1 + opsp + oprigth.Length - 1;
                         string operator1val = stansub.StAnSub.Substring(operator1.Start, operator1.End - operator1.Start + 1);
                         operator1.StAnSub = "";
                         operator1.Op = oprigth;
@@ -618,8 +621,8 @@ namespace NorteNor.Python
                     if (!string.IsNullOrWhiteSpace(strrigth))
                     {
                         StAnSubStruct rightStAnSubSub = new StAnSubStruct();
-                        rightStAnSubSub.Start = khrightlst[khridx] + 1 + oprigth.Length;
-                        rightStAnSubSub.End = khrightlst[khridx] + 1 + oprigth.Length + strrigth.Length - 1;
+                        rightStAnSubSub.Start = khrightlst[khridx] + 1 + opsp + oprigth.Length;
+                        rightStAnSubSub.End = khrightlst[khridx] + 1 + opsp + oprigth.Length + strrigth.Length - 1;
                         string rightval = stansub.StAnSub.Substring(rightStAnSubSub.Start, rightStAnSubSub.End - rightStAnSubSub.Start + 1);
                         rightStAnSubSub.StAnSub = strrigth;
                         rightStAnSubSub.Op = "";

@@ -66,6 +66,30 @@ namespace NorteNor.Tests
         }
 
         [Fact]
+        public void BracketBesideASpacedOperatorSplitsAtTheOperator()
+        {
+            string a = new StAnSubStruct().MakeStAnSubKh("a");
+            Assert.Equal(new[] { "x═2 ×" + a, "x═" + a + "×2 " }, ProgramHelper.CjBds("x=2 × (a)", new StringBuilder()));
+            Assert.Equal(new[] { "x═" + a + "× b", "x═ b×" + a }, ProgramHelper.CjBds("x=(a) × b", new StringBuilder()));
+            Assert.Contains("x═c←" + a + "× b", ProgramHelper.CjBds("x=c←(a) × b", new StringBuilder()));
+        }
+
+        [Fact]
+        public void MakeStAnLstKeepsBracketsAndBuildsOnEarlierLevels()
+        {
+            var helper = new StAnswerPythonHelper("");
+            var s = new StAnSubStruct { StAnSub = "a←(b)" };
+            helper.CfNoEqualChar(s);
+            s.MakeStAnLst(s);
+            Assert.Equal(new[] { s.MakeStAnSubKh("b") }, s.StAnSubLst[2].ListStAnLst);
+
+            s = new StAnSubStruct { StAnSub = "a←b且c" };
+            helper.CfNoEqualChar(s);
+            s.MakeStAnLst(s);
+            Assert.Equal(new[] { "a←b且c", "b且c←a" }, s.StAnSubLst[1].ListStAnLst);
+        }
+
+        [Fact]
         public void BlanksAreListedAndFilledWithTheStandardAnswers()
         {
             Assert.Equal(new[] { 1, 2 }, ProgramHelper.GetEmptyQuLst(EmptyCode));
@@ -104,6 +128,8 @@ namespace NorteNor.Tests
             Assert.Equal(0f, helper.PingfenQuestionStudQuAn("a+b", "b+a", 4f, 0));
             Assert.Equal(4f, helper.PingfenQuestionStudQuAn("a+b", "b+a", 4f, 1));
             Assert.Equal(0f, helper.PingfenQuestionStudQuAn("a+b", "b+c", 4f, 1));
+            Assert.Equal(0f, helper.PingfenQuestionStudQuAn("ab+c", "ac+b", 4f, 1));
+            Assert.Equal(4f, helper.PingfenQuestionStudQuAn("a*b", "b*a", 4f, 1));
             Assert.Equal(4f, helper.PingfenQuestionStudQuAn("a←b", "b←a", 4f, 2));
             Assert.Equal(0f, helper.PingfenQuestionStudQuAn("a+b", "b+a", 4f, 2));
         }
