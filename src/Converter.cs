@@ -18,9 +18,9 @@ namespace NorteNor
         {
             string[] weekday = { "星期日", "星期一", "星期二", "星期三", "星期四", "星期五", "星期六" };
 
-            // DayOfWeek formatted with "d" gives 0 for Sunday through 6 for Saturday, so the array
-            // must start with Sunday to line up with that index.
-            String tagDate = weekday[Convert.ToInt32(dt.DayOfWeek.ToString("d"))].ToString();
+            // DayOfWeek counts 0 for Sunday through 6 for Saturday, so the array must start with
+            // Sunday to line up with that index.
+            String tagDate = weekday[(int)dt.DayOfWeek];
 
             return tagDate;
         }
@@ -33,9 +33,9 @@ namespace NorteNor
             // Counts weeks as starting on Sunday, with the week holding 1 January as week 1.
             // Example: 1 January on a Friday (5) and dt = 10 January, a Sunday (0), day 10: (10 + 5 -
             // 0 - 1) / 7 + 1 = 3.
-            int weekday = (daysOfYear + ((int)firstday.DayOfWeek) - ((int)dt.DayOfWeek) - 1) / 7 + 1;
+            int weekofyear = (daysOfYear + ((int)firstday.DayOfWeek) - ((int)dt.DayOfWeek) - 1) / 7 + 1;
 
-            return weekday;
+            return weekofyear;
         }
         /// <summary>
         /// 开学周 = (dnow当年存在开学日的话：开学后的天/7) + 1；如果当年没有开学日(从上一年转过来)，开学周 = 开学周到年尾数+到12月31这之间的天数/7
@@ -73,21 +73,21 @@ namespace NorteNor
                 //然后周数距离12月31是1 ，2010年的周数是53，2011年的周数是 5 (1月1号算第一周),
                 //开学周= ( 53 - 34 + 1) + 5 - 1 (下一年的周数存在跨年，要减去一周的重复计算天数)
 
-                DateTime newnowyear = new DateTime(dnow.Year, 1, 1);
+                DateTime oldyearlastday = new DateTime(dnow.Year, 1, 1);
                 // 31 December of the previous year, so the next call returns how many Sunday-based
                 // weeks that year ran to.
-                newnowyear = newnowyear.AddDays(-1);//第一天所在的周数会被cout为一周
+                oldyearlastday = oldyearlastday.AddDays(-1);//第一天所在的周数会被cout为一周
 
                 int swk = getweekofyear(sdate);
-                int oldyearEndWCount = getweekofyear(newnowyear);
-                int fristdayofweek = Convert.ToInt32(newnowyear.AddDays(1).DayOfWeek.ToString("d"));
+                int oldyearEndWCount = getweekofyear(oldyearlastday);
+                int firstdayofweek = (int)oldyearlastday.AddDays(1).DayOfWeek;
                 int nowwk = getweekofyear(dnow);
                 // Adds the weeks left in the start year, counting the start week, to the current
                 // week of the new year.
                 int sch = oldyearEndWCount - swk + 1 + nowwk;
                 // Unless 1 January is a Sunday, the week holding it is already counted as the last
                 // week of the old year, so it comes off once.
-                if (fristdayofweek != 0) sch--;
+                if (firstdayofweek != 0) sch--;
                 
                 return sch;
             }
@@ -113,7 +113,7 @@ namespace NorteNor
         /// <returns>字符串</returns>
         public static string to_str(object obj)
         {
-            try { string str = Convert.ToString(obj).TrimEnd(); return str; }
+            try { return Convert.ToString(obj).TrimEnd(); }
             catch { return ""; }
         }
         /// <summary>
@@ -123,7 +123,7 @@ namespace NorteNor
         /// <returns>字符串</returns>
         public static string to_strTAll(object obj)
         {
-            try { string str = Convert.ToString(obj).TrimEnd().TrimStart(); return str; }
+            try { return Convert.ToString(obj).TrimEnd().TrimStart(); }
             catch { return ""; }
         }
         /// <summary>
