@@ -86,8 +86,6 @@ namespace NorteNor
                 // Case-insensitive lookup that throws if the class is missing.
                 Type t = assembly.GetType(@namespace + "." + classname, true, true);//创建WEB服务的实例
 
-                object obj = Activator.CreateInstance(t);//创建 WEB服务实例
-
                 SoapHttpClientProtocol pro = Activator.CreateInstance(t) as SoapHttpClientProtocol;
                 // All calls share one static cookie container, so session cookies carry over
                 // between calls and between users of this process.

@@ -68,10 +68,10 @@ namespace NorteNor
                             {
                                 // SOAP 1.1, HTTP and SOAP 1.2 address bindings are the three kinds
                                 // rewritten; other extensions are left as found.
-                                Soap12AddressBinding sab6 = sde as Soap12AddressBinding;
-                                if (sab6 != null)
+                                Soap12AddressBinding sab12 = sde as Soap12AddressBinding;
+                                if (sab12 != null)
                                 {
-                                    sab6.Location = Regex.Replace(sab6.Location, sp, dp);
+                                    sab12.Location = Regex.Replace(sab12.Location, sp, dp);
                                 }
                             }
                         }
