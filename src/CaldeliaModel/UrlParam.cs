@@ -29,7 +29,7 @@ namespace NorteNor.CaldeliaModel
         }
         public void init_str(string str)
         {
-            string[] arr = str.Split('\u0005');
+            string[] arr = str.Split(Constant.keysplit[0]);
             if (arr.Length != 2)
             {
                 this.init();
@@ -40,8 +40,7 @@ namespace NorteNor.CaldeliaModel
         }
         public string to_str()
         {
-            string re = this.keyname + Constant.keysplit + this.keyvalue;
-            return re;
+            return this.keyname + Constant.keysplit + this.keyvalue;
         }
     }
     public class UrlParam
@@ -138,7 +137,7 @@ namespace NorteNor.CaldeliaModel
                 deps = this.DecodeText(deps);
             }
 
-            string[] arr = deps.Split('\u0004');
+            string[] arr = deps.Split(Constant.yhfh[0]);
             foreach (string it in arr)
             {
                 M_UrlItem item = new M_UrlItem();
@@ -182,8 +181,7 @@ namespace NorteNor.CaldeliaModel
                 return "";
             int i = this.i_exist(keyname);
             if (i < 0) return "";
-            string re = this.itemlst[i].keyvalue;
-            return re;
+            return this.itemlst[i].keyvalue;
         }
 
         private string UrlEncodeText(string a)

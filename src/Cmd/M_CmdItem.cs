@@ -1,4 +1,5 @@
 using System;
+using NorteNor.Encode;
 
 namespace NorteNor.Cmd
 {
@@ -29,7 +30,7 @@ namespace NorteNor.Cmd
         }
         public void init_str(string str)
         {
-            string[] arr = str.Split((char)5);
+            string[] arr = str.Split(Constant.keysplit[0]);
             if (arr.Length != 2)
             {
                 this.init();
@@ -42,8 +43,7 @@ namespace NorteNor.Cmd
         }
         public string to_str()
         {
-            string str = this.keyname + (char)5 + this.keyvalue;
-            return str;
+            return this.keyname + Constant.keysplit + this.keyvalue;
         }
     }
 }

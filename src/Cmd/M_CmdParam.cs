@@ -259,8 +259,7 @@ namespace NorteNor.Cmd
                 str = DESEncoder.decodecmd(str);
             }
 
-            string[] arr;
-            arr = str.Split((char)4);
+            string[] arr = str.Split(Constant.yhfh[0]);
             foreach (string tmp in arr)
             {
                 M_CmdItem item = new M_CmdItem();
@@ -282,15 +281,15 @@ namespace NorteNor.Cmd
 
             foreach (M_CmdItem item in this.itemlst)
             {
-                if (param.Length > 0) param += (char)4;
+                if (param.Length > 0) param += Constant.yhfh;
                 param += item.to_str();
 
             }
 
-            M_CmdItem item2 = new M_CmdItem(Gkey.CMDDATE, Format.format_datetime(System.DateTime.Now, 5));
+            M_CmdItem dateitem = new M_CmdItem(Gkey.CMDDATE, Format.format_datetime(System.DateTime.Now, 5));
 
-            param += (char)4;
-            param += item2.to_str();
+            param += Constant.yhfh;
+            param += dateitem.to_str();
 
 
             string sendstr = DESEncoder.encodecmd(param);
@@ -320,8 +319,7 @@ namespace NorteNor.Cmd
 
             int idx = this.i_exist(keyname);
             if (idx < 0) return "";
-            object ret = this.itemlst[idx].keyvalue;
-            return ret;
+            return this.itemlst[idx].keyvalue;
         }
 
         public object getObject(int idx)
@@ -334,26 +332,22 @@ namespace NorteNor.Cmd
 
             int idx2 = this.i_exist(key);
             if (idx2 < 0) return "";
-            object ret = this.itemlst[idx2].keyvalue; ;
-            return ret;
+            return this.itemlst[idx2].keyvalue;
         }
 
         public string getValue(string keyname = "")
         {
-            object val = this.getObject(keyname);
-            string ret = (string)val;
-            return ret;
+            return (string)this.getObject(keyname);
         }
         public string getValue(int idx)
         {
-            object val = this.getObject(idx);
-            return val.ToString();
+            return this.getObject(idx).ToString();
         }
 
-        public string CMD { get { string ret = this.getValue(Gkey.CMD); return ret; } }
-        public int TERMINAL { get { string str = this.getValue(Gkey.TERMINAL); int val = int.Parse(str); return val; } }
-        public string LABELID { get { string ret = this.getValue(Gkey.LABELID); return ret; } }
-        public DateTime CMDDATE { get { string str= this.getValue(Gkey.CMDDATE); DateTime ret = DateTime.Parse(str); return ret; } }
+        public string CMD { get { return this.getValue(Gkey.CMD); } }
+        public int TERMINAL { get { return int.Parse(this.getValue(Gkey.TERMINAL)); } }
+        public string LABELID { get { return this.getValue(Gkey.LABELID); } }
+        public DateTime CMDDATE { get { return DateTime.Parse(this.getValue(Gkey.CMDDATE)); } }
 
         // value from 1,2...
         public string getSelection(int idx)
