@@ -103,9 +103,8 @@ namespace NorteNor.File
             if(!IsTypeCanTransfile(this.localfullname)) {
                 throw new Exception(@"file type can't trans !");
             }
-            string res = string.Empty;
-            long length = (long)GetWenJianChiCun(this.localfullname);
-            long n = length / Convert.ToInt64(this.transize);
+            long length = GetWenJianChiCun(this.localfullname);
+            long n = length / this.transize;
 
             // Rounds the chunk count up: a 2,500,000-byte file with transize 1,048,576 gives 2
             // full chunks plus 1 partial, so n is 3. A zero-length file gives n of 0 and no
@@ -121,11 +120,11 @@ namespace NorteNor.File
                 if(i==(n-1)) isend = true;
                 // Progress is sent as a percentage from 0 to 100 with one decimal rounded up;
                 // chunk 1 of 3 reports 33.4.
-                this.JINDU = Common.Format.make_ceil((float)(i + 1) * 1.0f / n * 100, 1);//向上取一位小数
+                this.JINDU = Common.Format.make_ceil((float)(i + 1) / n * 100, 1);//向上取一位小数
                 string savepath = serversavename;
                 // The server is told a chunk is the first one only when i is 0; every later chunk
                 // carries false.
-                bool b = (i == 0) ? true : false;
+                bool b = i == 0;
                 M_CmdParam paramCmd = new M_CmdParam(cmd, 2, "", savepath, b.ToString(), this.datenow);//tip1:i==0,表示文件传输过程中第一块文件开始传输
 
                 Console.WriteLine(@"非第1次上传：" + datenow);
@@ -136,7 +135,7 @@ namespace NorteNor.File
 
                 // Only the response to the last chunk is returned; earlier responses are
                 // overwritten.
-                obj = (object)CaldeliaService.Service(url, methodname, params_value);
+                obj = CaldeliaService.Service(url, methodname, params_value);
 
                 // This fires a second event per chunk, after the upload, on top of the one raised
                 // by the JINDU setter.
@@ -164,8 +163,7 @@ namespace NorteNor.File
                }
 
 
-                string res = string.Empty;
-                long length = (long)GetWenJianChiCun(this.localfullname);
+                long length = GetWenJianChiCun(this.localfullname);
 
                 string savepath = serversavename;
                 // A whole-file upload always sends false for the first-chunk flag, unlike the
@@ -175,7 +173,7 @@ namespace NorteNor.File
                 // Reads the entire file as one block, so files larger than int.MaxValue bytes
                 // cannot be sent this way.
                 object[] params_value = { GetChunkBytes(0, true, length), paramCmd.to_urlparam() };
-                object obj = (object)CaldeliaService.Service(url, methodname, params_value);
+                object obj = CaldeliaService.Service(url, methodname, params_value);
 
 
                 this.JINDU = 100;
@@ -197,8 +195,7 @@ namespace NorteNor.File
         {
             // Throws InvalidCastException unless obj is an MW_TranFile.
             MW_TranFile tf = (MW_TranFile)obj;
-            object result = this.transferring(tf.cmd, tf.url, tf.methodname);
-            return result;
+            return this.transferring(tf.cmd, tf.url, tf.methodname);
         }
 
         /// <summary>
@@ -255,8 +252,6 @@ namespace NorteNor.File
 
         public object transferringSys(string cmd, string url, string methodname)
         {
-            MW_TranFile tf = new MW_TranFile();
-            tf.cmd = cmd; tf.url = url; tf.methodname = methodname;
             transferringCaller caller = new transferringCaller(this.transferring);
             // EndInvoke blocks until the delegate finishes, so the caller waits for the whole
             // upload, and any exception from the upload is rethrown here.
@@ -266,8 +261,6 @@ namespace NorteNor.File
         }
         public object transferringSysAll(string cmd, string url, string methodname)
         {
-            MW_TranFile tf = new MW_TranFile();
-            tf.cmd = cmd; tf.url = url; tf.methodname = methodname;
             transferringCallerAll caller = new transferringCallerAll(this.transferringAll);
             IAsyncResult result = caller.BeginInvoke(cmd, url, methodname, null, null);
             object res = caller.EndInvoke(result);
