@@ -27,8 +27,7 @@ namespace NorteNor.Python
                 if (anitem == "") return "";
                 else
                 {
-                    string an = PythonHelper.encode_kd(anitem);
-                    return an;
+                    return PythonHelper.encode_kd(anitem);
                 }
             }
 
@@ -55,8 +54,7 @@ namespace NorteNor.Python
                 if (anstud == "") return "";
                 else
                 {
-                    string an = PythonHelper.encode_kd(anstud);
-                    return an;
+                    return PythonHelper.encode_kd(anstud);
                 }
             }
 
@@ -87,11 +85,9 @@ namespace NorteNor.Python
 
         public String to_str()
         {
-            string str = "";
             // Four fields joined by \x11, for example "2\x111\x11<enc>\x11<enc>". bignorecase is
             // never written, so a round trip through to_str keeps only the default of true.
-            str = quno.ToString() + "\x11" + dano.ToString() + "\x11" + ANITEM + "\x11" + ANSTUD;
-            return str;
+            return quno.ToString() + "\x11" + dano.ToString() + "\x11" + ANITEM + "\x11" + ANSTUD;
         }
 
         public void init_str(string str)

@@ -82,7 +82,7 @@ namespace NorteNor.Python
 
             foreach (M_TStTmStQunoAn qunoan in quanlst)
             {
-                if (nstr.Length > 0) nstr += NorteNor.Python.psp_splitchar.问号回答;
+                if (nstr.Length > 0) nstr += psp_splitchar.问号回答;
 
                 nstr += qunoan.to_StAnStr();
             }
@@ -97,7 +97,7 @@ namespace NorteNor.Python
         /// </summary>
         public void init_TmStQuAnStr(string qutxt)
         {
-            string[] lst = qutxt.Split('\u0007');
+            string[] lst = qutxt.Split(psp_splitchar.问号回答[0]);
 
             foreach (string s in lst)
             {
@@ -110,22 +110,18 @@ namespace NorteNor.Python
 
         public String to_TmStQuStr(bool bencode = true)
         {
-            string str = "";
-
             //习题中不要把学习内容写出去,防止学生偷看.
             bool bhide = stype == "习题";
 
             string anstr = to_TmStQuAnStr();
 
-            str = str + qid + NorteNor.Python.psp_splitchar.小问 + stype + NorteNor.Python.psp_splitchar.小问 +
-                stfs.ToString() + NorteNor.Python.psp_splitchar.小问 + studfs.ToString() + NorteNor.Python.psp_splitchar.小问
-                + anstr + NorteNor.Python.psp_splitchar.小问 + (bhide ? "" : tip) + NorteNor.Python.psp_splitchar.小问 + (bhide ? "" : tipvideo)
-                + NorteNor.Python.psp_splitchar.小问 + pingfengcode;
+            string str = qid + psp_splitchar.小问 + stype + psp_splitchar.小问 +
+                stfs.ToString() + psp_splitchar.小问 + studfs.ToString() + psp_splitchar.小问
+                + anstr + psp_splitchar.小问 + (bhide ? "" : tip) + psp_splitchar.小问 + (bhide ? "" : tipvideo)
+                + psp_splitchar.小问 + pingfengcode;
 
             // The whole record is encoded, so inner separators cannot clash with outer ones.
-            string detstr = bencode == true ? PythonHelper.encode_kd(str) : str;
-
-            return detstr;
+            return bencode ? PythonHelper.encode_kd(str) : str;
         }
 
 
@@ -135,15 +131,10 @@ namespace NorteNor.Python
         /// <param name="anstr"></param>
         public void init_TmStQuStr(string anstr, bool bencode = true)
         {
-            string str = "";
-
-            //习题中不要把学习内容写出去,防止学生偷看.
-            if (stype == "习题") str = "";
-
-            str = bencode == true ? PythonHelper.decode_kd(anstr) : anstr;
+            string str = bencode ? PythonHelper.decode_kd(anstr) : anstr;
 
             // At least seven parts are needed. The eighth, pingfengcode, is optional.
-            string[] alst = str.Split('\u0006');
+            string[] alst = str.Split(psp_splitchar.小问[0]);
 
             if (alst.Length < 7)
             {

@@ -115,20 +115,17 @@ namespace NorteNor.Python
 
         public String to_StAnStr()
         {
-            string str = "";
-
             string anstr = to_QuAnStr();
 
-            str = str + quno.ToString() + NorteNor.Python.psp_splitchar.回答项问答题 + quop.ToString()+ NorteNor.Python.psp_splitchar.回答项问答题
-                 + dacount.ToString() + NorteNor.Python.psp_splitchar.回答项问答题 +  anstr + NorteNor.Python.psp_splitchar.回答项问答题 + pffs.ToString();
-            return str;
+            return quno.ToString() + psp_splitchar.回答项问答题 + quop.ToString()+ psp_splitchar.回答项问答题
+                 + dacount.ToString() + psp_splitchar.回答项问答题 +  anstr + psp_splitchar.回答项问答题 + pffs.ToString();
         }
 
         public void init_StAnStr(string anstr)
         {
             // At least four parts are needed. pffs is optional, for text that has only four
             // fields.
-            string[] alst = anstr.Split('\u0008');
+            string[] alst = anstr.Split(psp_splitchar.回答项问答题[0]);
 
             if (alst.Length < 4)
             {

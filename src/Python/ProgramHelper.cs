@@ -94,7 +94,6 @@ namespace NorteNor.Python
             logsb.AppendLine($"{"".PadRight(19)} 起．止    子标答");
             foreach (var stansub1 in thecjh.StAnSubLst)
             {
-                var isop = stansub1.BOp ? true : false;
                 var bdsbz = stansub1.BOp ? stansub1.Op : stansub1.StAnSub;
                 logsb.AppendLine($"{Format.format_int(stansub1.Start, 3)},{Format.format_int(stansub1.End, 3)}::{bdsbz}::{stansub1.Op}::{stansub1.bEnd}");
             }
@@ -278,7 +277,7 @@ namespace NorteNor.Python
                     }
                     foreach (System.Text.RegularExpressions.Match m in matchs)
                     {
-                        var cnstr = m.Value.ToString();
+                        var cnstr = m.Value;
                         var id = cnstr.Replace("_", "").to_int_0();
                         if (id > 0) strarr1.Add(id);
                     }
@@ -298,7 +297,7 @@ namespace NorteNor.Python
         /// <returns></returns>
         public static string[] GetQuanArrSpilt(string quan)
         {
-            Regex reg = new Regex("★".ToString());
+            Regex reg = new Regex("★");
             return reg.Split(quan);
         }
 
@@ -406,7 +405,7 @@ namespace NorteNor.Python
                 }
                 foreach (Match matchitem in matchs)
                 {
-                    var matchvalued = matchitem.Value.ToString();
+                    var matchvalued = matchitem.Value;
                     var splitarr = Regex.Split(line, matchvalued, RegexOptions.IgnoreCase);
                     var qu1 = Convert.ToInt16(matchvalued.Replace("__", "").Replace("(", "").Replace(")", ""));
                     if (qu1 > 0)
@@ -460,7 +459,7 @@ namespace NorteNor.Python
                 }
                 foreach (Match matchitem in matchs)
                 {
-                    var matchvalued = matchitem.Value.ToString();
+                    var matchvalued = matchitem.Value;
                     if (matchvalued.Contains("<"))
                         matchvalued = matchvalued.Replace("<", "(").Replace(">", ")");
                     var studanLst = Regex.Split(line, Regex.Escape(matchvalued), RegexOptions.IgnoreCase);
@@ -546,7 +545,7 @@ namespace NorteNor.Python
                                 continue;
                             }
 
-                            studline = CodeStrReplace(item, studline, idx > 1 ? true : false);
+                            studline = CodeStrReplace(item, studline, idx > 1);
                         }
                         qu.StudAn = studline;
                     }
@@ -623,7 +622,6 @@ namespace NorteNor.Python
         {
             var thequanarr = GetQuanArrSpilt(qu.QuAn);
             var score = 0f;
-            var studqusc = 0f;
             foreach (var quan in thequanarr)
             {
                 if (string.IsNullOrWhiteSpace(quan))
@@ -802,8 +800,6 @@ namespace NorteNor.Python
             {
 
                 var pattern = @"[\W]+?";
-                var matchsq1 = getExpressionMatchs(quan, pattern);
-                var matchsa1 = getExpressionMatchs(studan, pattern);
                 var qulst = Matchs2LstFs_1(quan, pattern);
                 var analst = Matchs2LstFs_1(studan, pattern);
                 pffs1 = PingfengLstNoSx(qulst, analst, qufs);
@@ -821,7 +817,7 @@ namespace NorteNor.Python
             List<string> qu1 = new List<string>();
             if (matchsx1 != null && matchsx1.Count > 0)
             {
-                var pattern2 = MatchPatternFs_1(matchsx1[0].Value.ToString());
+                var pattern2 = MatchPatternFs_1(matchsx1[0].Value);
                 var splitarr = Regex.Split(txt, pattern2, RegexOptions.IgnoreCase);
                 foreach (var item in splitarr)
                 {
@@ -923,9 +919,8 @@ namespace NorteNor.Python
         /// <returns></returns>
         public int bMatchDoubleCharKh(string text)
         {
-            ProgramHelper suan = new ProgramHelper();
-            var openidxs = suan.GetCharIndexLst(text, "(");
-            var closeidxs = suan.GetCharIndexLst(text, ")");
+            var openidxs = GetCharIndexLst(text, "(");
+            var closeidxs = GetCharIndexLst(text, ")");
             return bMatchDoubleChar(openidxs, closeidxs);
         }
 
@@ -936,9 +931,8 @@ namespace NorteNor.Python
         /// <returns></returns>
         public int bMatchDoubleCharZkh(string text)
         {
-            ProgramHelper suan = new ProgramHelper();
-            var openidxs = suan.GetCharIndexLst(text, "[");
-            var closeidxs = suan.GetCharIndexLst(text, "]");
+            var openidxs = GetCharIndexLst(text, "[");
+            var closeidxs = GetCharIndexLst(text, "]");
             return bMatchDoubleChar(openidxs, closeidxs);
         }
         /// <summary>
@@ -1143,7 +1137,7 @@ namespace NorteNor.Python
                 }
                 foreach (Match matchitem in matchs)
                 {
-                    var matchvalued = matchitem.Value.ToString();
+                    var matchvalued = matchitem.Value;
                     var qu = new PmShitiQu();
                     var studarr = Regex.Split(line, matchvalued, RegexOptions.IgnoreCase);
                     switch (filetype)

@@ -41,13 +41,11 @@ namespace NorteNor.Python
     {
         public static string encode_kd(string txt)
         {
-            string index = Md5.MD5Encrypt(txt, Constant.KDkeyn);
-            return index;
+            return Md5.MD5Encrypt(txt, Constant.KDkeyn);
         }
         public static string decode_kd(string txt)
         {
-            string index = Md5.MD5Decrypt(txt, Constant.KDkeyn);
-            return index;
+            return Md5.MD5Decrypt(txt, Constant.KDkeyn);
         }
     }
 }

@@ -99,7 +99,6 @@ namespace NorteNor.Python
             if (cuylst.Count > 0)
             {
                 rstack.Push(cuylst);
-                cuylst = new List<int>();
             }
 
             return rstack;

@@ -69,7 +69,6 @@ namespace NorteNor.Python
         /// </summary>
         public StAnswerPythonHelper(string stanswer)
         {
-            ProgramHelper helper = new ProgramHelper();
             this.StAnswer = stanswer.Trim(' ');
         }
         public List<string> GetStandardAnLst(string stdan)
@@ -356,7 +355,7 @@ namespace NorteNor.Python
                 foreach (Match m in mcs)
                 {
                     StAnSubStruct stansub0 = new StAnSubStruct();
-                    stansub0.Start = start == 0 ? 0 : start;
+                    stansub0.Start = start;
                     stansub0.End = m.Index - 1;
                     stansub0.StAnSub = GetStAnSubTxt(stansub0);
                     stansub0.Op = op;
@@ -463,7 +462,6 @@ namespace NorteNor.Python
         public void CfNoEqualCharKh(StAnSubStruct stansub, List<int> khleftlst, List<int> khrightlst)
         {
             Console.WriteLine("CfNoEqualCharKh stansub.StAnSub:" + stansub.StAnSub);
-            ProgramHelper programhelper = new ProgramHelper();
             // Always the first '(' in the operand.
             int khlidx = 0;
 
@@ -492,33 +490,31 @@ namespace NorteNor.Python
                 {
                     string strright = stansub.StAnSub.Substring(khrightlst[khridx] + 1, stansub.StAnSub.Length - 1 - (khrightlst[khridx] + 1) + 1);
                     Console.WriteLine("CfNoEqualCharKh strright:" + strright);
-                    string oprigth = getOpByLeft(strright);
+                    string opright = getOpByLeft(strright);
                     // A space-bounded operator is matched with the space before it.
-                    int opsp = bNeedEmptyOp(oprigth) ? 1 : 0;
+                    int opsp = bNeedEmptyOp(opright) ? 1 : 0;
                     // The remainder after the leading operator is what gets split again. When
                     // getOpByLeft finds nothing, the whole remainder is used.
-                    string strrigth = strright.Substring(opsp + oprigth.Length, strright.Length - opsp - oprigth.Length);
-                    Console.WriteLine("CfNoEqualCharKh oprigth:" + oprigth + " " + strrigth);
-                    if (!string.IsNullOrWhiteSpace(oprigth))
+                    string strright1 = strright.Substring(opsp + opright.Length, strright.Length - opsp - opright.Length);
+                    Console.WriteLine("CfNoEqualCharKh oprigth:" + opright + " " + strright1);
+                    if (!string.IsNullOrWhiteSpace(opright))
                     {
                         StAnSubStruct operator1 = new StAnSubStruct();
                         operator1.Start = khrightlst[khridx] + 1 + opsp;
-                        operator1.End = khrightlst[khridx] + 1 + opsp + oprigth.Length - 1;
-                        string operator1val = stansub.StAnSub.Substring(operator1.Start, operator1.End - operator1.Start + 1);
+                        operator1.End = khrightlst[khridx] + 1 + opsp + opright.Length - 1;
                         operator1.StAnSub = "";
-                        operator1.Op = oprigth;
+                        operator1.Op = opright;
                         operator1.KhType = 0;
                         operator1.bEnd = false;
                         stansub.StAnSubLst.Add(operator1);
                     }
 
-                    if (!string.IsNullOrWhiteSpace(strrigth))
+                    if (!string.IsNullOrWhiteSpace(strright1))
                     {
                         StAnSubStruct rightStAnSubSub = new StAnSubStruct();
-                        rightStAnSubSub.Start = khrightlst[khridx] + 1 + opsp + oprigth.Length;
-                        rightStAnSubSub.End = khrightlst[khridx] + 1 + opsp + oprigth.Length + strrigth.Length - 1;
-                        string rightval = stansub.StAnSub.Substring(rightStAnSubSub.Start, rightStAnSubSub.End - rightStAnSubSub.Start + 1);
-                        rightStAnSubSub.StAnSub = strrigth;
+                        rightStAnSubSub.Start = khrightlst[khridx] + 1 + opsp + opright.Length;
+                        rightStAnSubSub.End = khrightlst[khridx] + 1 + opsp + opright.Length + strright1.Length - 1;
+                        rightStAnSubSub.StAnSub = strright1;
                         rightStAnSubSub.Op = "";
                         rightStAnSubSub.KhType = 0;
                         rightStAnSubSub.bEnd = false;
@@ -543,17 +539,16 @@ namespace NorteNor.Python
                 // Only an operator touching the '(' is taken off the left text. For
                 // whitespace-bound operators the space next to the bracket must be present and is
                 // taken off with the operator, e.g. "2 × (" yields "×" and leaves "2 ".
-                string oplef = getOpByRight(strleft);
-                string strleft1 = strleft.Substring(0, strleft.Length - oplef.Length - (bNeedEmptyOp(oplef) ? 1 : 0));
+                string opleft = getOpByRight(strleft);
+                string strleft1 = strleft.Substring(0, strleft.Length - opleft.Length - (bNeedEmptyOp(opleft) ? 1 : 0));
 
-                Console.WriteLine("CfNoEqualCharKh oplef:" + oplef + " " + strleft1);
+                Console.WriteLine("CfNoEqualCharKh oplef:" + opleft + " " + strleft1);
 
                 if (!string.IsNullOrWhiteSpace(strleft1))
                 {
                     StAnSubStruct leftStAnSubSub = new StAnSubStruct();
                     leftStAnSubSub.Start = 0;
                     leftStAnSubSub.End = strleft1.Length - 1;
-                    string leftval = stansub.StAnSub.Substring(leftStAnSubSub.Start, leftStAnSubSub.End - leftStAnSubSub.Start + 1);
                     leftStAnSubSub.StAnSub = strleft1;
                     leftStAnSubSub.Op = "";
                     leftStAnSubSub.KhType = 0;
@@ -569,14 +564,13 @@ namespace NorteNor.Python
                     }
                 }
 
-                if (!string.IsNullOrWhiteSpace(oplef))
+                if (!string.IsNullOrWhiteSpace(opleft))
                 {
                     StAnSubStruct operator1 = new StAnSubStruct();
                     operator1.Start = strleft1.Length;
-                    operator1.End = strleft1.Length + oplef.Length - 1;
-                    string operator1val = stansub.StAnSub.Substring(operator1.Start, operator1.End - operator1.Start + 1);
+                    operator1.End = strleft1.Length + opleft.Length - 1;
                     operator1.StAnSub = "";
-                    operator1.Op = oplef;
+                    operator1.Op = opleft;
                     operator1.KhType = 0;
                     operator1.bEnd = false;
                     stansub.StAnSubLst.Add(operator1);
@@ -601,30 +595,28 @@ namespace NorteNor.Python
                 {
                     string strright = stansub.StAnSub.Substring(khrightlst[khridx] + 1, stansub.StAnSub.Length - 1 - (khrightlst[khridx] + 1) + 1);
                     Console.WriteLine("CfNoEqualCharKh strright:" + strright);
-                    string oprigth = getOpByLeft(strright);
-                    int opsp = bNeedEmptyOp(oprigth) ? 1 : 0;
-                    string strrigth = strright.Substring(opsp + oprigth.Length, strright.Length - opsp - oprigth.Length);
-                    Console.WriteLine("CfNoEqualCharKh oprigth:" + oprigth + " " + strrigth);
-                    if (!string.IsNullOrWhiteSpace(oprigth))
+                    string opright = getOpByLeft(strright);
+                    int opsp = bNeedEmptyOp(opright) ? 1 : 0;
+                    string strright1 = strright.Substring(opsp + opright.Length, strright.Length - opsp - opright.Length);
+                    Console.WriteLine("CfNoEqualCharKh oprigth:" + opright + " " + strright1);
+                    if (!string.IsNullOrWhiteSpace(opright))
                     {
                         StAnSubStruct operator1 = new StAnSubStruct();
                         operator1.Start = khrightlst[khridx] + 1 + opsp;
-                        operator1.End = khrightlst[khridx] + 1 + opsp + oprigth.Length - 1;
-                        string operator1val = stansub.StAnSub.Substring(operator1.Start, operator1.End - operator1.Start + 1);
+                        operator1.End = khrightlst[khridx] + 1 + opsp + opright.Length - 1;
                         operator1.StAnSub = "";
-                        operator1.Op = oprigth;
+                        operator1.Op = opright;
                         operator1.KhType = 0;
                         operator1.bEnd = false;
                         stansub.StAnSubLst.Add(operator1);
                     }
 
-                    if (!string.IsNullOrWhiteSpace(strrigth))
+                    if (!string.IsNullOrWhiteSpace(strright1))
                     {
                         StAnSubStruct rightStAnSubSub = new StAnSubStruct();
-                        rightStAnSubSub.Start = khrightlst[khridx] + 1 + opsp + oprigth.Length;
-                        rightStAnSubSub.End = khrightlst[khridx] + 1 + opsp + oprigth.Length + strrigth.Length - 1;
-                        string rightval = stansub.StAnSub.Substring(rightStAnSubSub.Start, rightStAnSubSub.End - rightStAnSubSub.Start + 1);
-                        rightStAnSubSub.StAnSub = strrigth;
+                        rightStAnSubSub.Start = khrightlst[khridx] + 1 + opsp + opright.Length;
+                        rightStAnSubSub.End = khrightlst[khridx] + 1 + opsp + opright.Length + strright1.Length - 1;
+                        rightStAnSubSub.StAnSub = strright1;
                         rightStAnSubSub.Op = "";
                         rightStAnSubSub.KhType = 0;
                         rightStAnSubSub.bEnd = false;
@@ -677,7 +669,6 @@ namespace NorteNor.Python
                     StAnSubStruct stansub0 = new StAnSubStruct();
                     stansub0.Start = m.Index;
                     stansub0.End = m.Index + m.Value.Length - 1;
-                    string anval = stansub.StAnSub.Substring(stansub0.Start, stansub0.End - stansub0.Start + 1);
                     stansub0.StAnSub = "";
                     stansub0.Op = m.Value;
                     stansub0.KhType = 0;
@@ -720,7 +711,6 @@ namespace NorteNor.Python
                     StAnSubStruct stansub0 = new StAnSubStruct();
                     stansub0.Start = m.Index;
                     stansub0.End = m.Index + m.Value.Length - 1;
-                    string stansublgval = stansub.StAnSub.Substring(stansub0.Start, stansub0.End - stansub0.Start + 1);
                     stansub0.StAnSub = "";
                     stansub0.Op = m.Value;
                     stansub0.KhType = 0;
@@ -827,7 +817,7 @@ namespace NorteNor.Python
             if (startidx < stansublst.Count - 1)
             {
                 List<string> resultsublst = GetResultOpKh(stansublst, startidx + 1);
-                List<string> result = new List<string>();
+                List<string> result;
                 if (stansublst[startidx].BOp)
                     result = GetGetResultWithLeftRightresultlst(stansublst[startidx], resultsublst);
                 else

@@ -175,8 +175,7 @@ namespace NorteNor.Python
         /// The output is meant to be read back by initTxt with the same flag.
         /// </summary>
         public string toTxt() {
-            var str = NorteNor.Encode.SerializersHelper.Object2String<PmShiti>(this, true);
-            return str;
+            return NorteNor.Encode.SerializersHelper.Object2String<PmShiti>(this, true);
         }
 
         /// <summary>
@@ -186,8 +185,7 @@ namespace NorteNor.Python
         public PmShiti initTxt(string txt){
             try
             {
-                var sti = NorteNor.Encode.SerializersHelper.String2Objcec<PmShiti>(txt, true);
-                return sti;
+                return NorteNor.Encode.SerializersHelper.String2Objcec<PmShiti>(txt, true);
             }
             catch {
                 return new PmShiti();
@@ -203,8 +201,8 @@ namespace NorteNor.Python
         /// </summary>
         public StringBuilder GetPingfenDetail(string label) {
             var sb = new StringBuilder();
-            float stdfentish = 0;
-            float studfentish = 0;
+            float stdfstotal = 0;
+            float studfstotal = 0;
             for (int i = 0; i < qulst.Count; ++i)
             {
                 // Each line reads number.referenceAnswer[studentAnswer][fullMarks][awardedMarks]
@@ -212,11 +210,11 @@ namespace NorteNor.Python
                 sb.AppendLine(string.Format("{0}.{1}[{2}][{3}][{4}] ", qulst[i].Quno,  qulst[i].QuAn,  qulst[i].StudAn,  qulst[i].QuFs,  qulst[i].StudFs));
                 // The totals are summed from the question list only, so the stored stfs and studfs
                 // fields are neither read nor updated here.
-                stdfentish += qulst[i].QuFs;
-                studfentish += qulst[i].StudFs;
+                stdfstotal += qulst[i].QuFs;
+                studfstotal += qulst[i].StudFs;
             }
 
-            sb.AppendLine(string.Format("{0}[{1}][{2}] ", label, stdfentish, studfentish));
+            sb.AppendLine(string.Format("{0}[{1}][{2}] ", label, stdfstotal, studfstotal));
             return sb;
           
         }
