@@ -46,8 +46,7 @@ namespace NorteNor.Order
                     if (this.connection == null)
                         throw new Exception("链接对象没有进行初始化!");
 
-                    string url = this.connection.Url.ToString();
-                    return url;
+                    return this.connection.Url.ToString();
                 }
                 catch (Exception ex)
                 {
@@ -96,11 +95,11 @@ namespace NorteNor.Order
             logcallback("" + des);
             logcallback("" + desEnc);
 
-            var dict2 = new Dictionary<string, string>();
-            dict2.Add("pubkey", desEnc);
-            dict2.Add("md5", md5);
+            var query = new Dictionary<string, string>();
+            query.Add("pubkey", desEnc);
+            query.Add("md5", md5);
             if (this.connection != null) this.connection.Dispose();
-            this.connection = new HubConnection(url ?? "", dict2);
+            this.connection = new HubConnection(url ?? "", query);
             logcallback("" + this.connection.QueryString);
 
 
